@@ -383,7 +383,7 @@ namespace Norvetor.Common.Device
             double pressureOffset = source.GetPressureOffset();
             data.PressureOffsetString = string.Format("{0}hPa", (pressureOffset / 10).ToString("0.0"));
             data.PressureOffset = pressureOffset;
-            if ((int)connectedDeviceType > (int)DeviceType.R100)
+            if ((int)connectedDeviceType > (int)DeviceType.MBox)
             {
                 data.SendGPSToMount = source.GetSendGPSToMount();
                 data.SendMeteoToMount = source.GetSendMeteoToMount();
@@ -429,27 +429,27 @@ namespace Norvetor.Common.Device
         private void DataChanged(EventArgs e)
         {
             var data = (DataChangeEventArgs)e;
-            if (DataChangeEventArgs.NewPXDRDataAvailable.Equals(data.Message))
+            if (DataChangeEvents.NewPXDRDataAvailable.Equals(data.Message))
             {
                 CreatePXDREvent(data.Source);
             }
-            else if (DataChangeEventArgs.NewPCALDataAvailable.Equals(data.Message))
+            else if (DataChangeEvents.NewPCALDataAvailable.Equals(data.Message))
             {
                 CreatePCALEvent(data.Source);
             }
-            else if (DataChangeEventArgs.NewGPGGADataAvailable.Equals(data.Message))
+            else if (DataChangeEvents.NewGPGGADataAvailable.Equals(data.Message))
             {
                 CreateGPGGAEvent(data.Source);
             }
-            else if (DataChangeEventArgs.NewGPGSADataAvailable.Equals(data.Message))
+            else if (DataChangeEvents.NewGPGSADataAvailable.Equals(data.Message))
             {
                 CreateGPGSAEvent(data.Source);
             }
-            else if (DataChangeEventArgs.NewGPGSVDataAvailable.Equals(data.Message))
+            else if (DataChangeEvents.NewGPGSVDataAvailable.Equals(data.Message))
             {
                 CreateGPGSVEvent(data.Source);
             }
-            else if (DataChangeEventArgs.NewGPSDataAvailable.Equals(data.Message))
+            else if (DataChangeEvents.NewGPSDataAvailable.Equals(data.Message))
             {
                 CreateGPSModuleEvent(data.Source);
             }

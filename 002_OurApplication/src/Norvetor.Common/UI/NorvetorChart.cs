@@ -247,7 +247,7 @@ namespace Norvetor.Common.UI {
             var dataArgs = (DataProviderEventArgs)e;
             var data = dataArgs.PXDRData;
 
-            if (DataProviderEventType.NewPXDRDataAvailable.Equals(dataArgs.Message)) {
+            if (DataProviderChangeEvents.NewPXDRDataAvailable.Equals(dataArgs.Message)) {
                 this.AddDataPoint(ChartProperties.Temperature, DateTime.Now.ToOADate(), data.Temperature);
                 this.AddDataPoint(ChartProperties.Pressure, DateTime.Now.ToOADate(), data.Pressure / 100);
                 this.AddDataPoint(ChartProperties.Dewpoint, DateTime.Now.ToOADate(), data.Dewpoint);

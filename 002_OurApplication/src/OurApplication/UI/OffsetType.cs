@@ -1,6 +1,5 @@
 using Norvetor.Common.Device;
 using Norvetor.Common.Factories;
-using Norvetor.Common.Model;
 using System.ComponentModel;
 
 namespace Norvetor.Common.UI

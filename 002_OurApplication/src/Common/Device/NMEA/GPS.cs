@@ -9,8 +9,8 @@ namespace Norvetor.Common.Device.NMEA
     {
         internal GPS()
         {
-            data = new string[EnumUtility.GetEnumSize(GPSStructure.Blank)];
-            eventMessage = DataChangeEventArgs.NewGPSDataAvailable;
+            data = new string[EnumUtility.GetEnumSize(default(GPSStructure))];
+            eventMessage = DataChangeEvents.NewGPSDataAvailable;
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using Norvetor.Common.Device.Serial;
 using Norvetor.Common.Eventing;
 using Norvetor.Common.Factories;
 using Norvetor.Common.LoggerUtility;
-using Norvetor.Common.Model;
 using Norvetor.Common.Utilities;
 using System;
 using System.Collections.Generic;
