@@ -28,6 +28,8 @@ namespace Norvetor.Common.Device.Serial
 
         private bool wasConnected = false;
         private bool isConnected = false;
+        private SerialDataReceiver dataReceiver;
+        private static readonly bool IsMono = Type.GetType("Mono.Runtime") != null;
 
         internal SerialPortConnector()
         {
@@ -237,7 +239,7 @@ namespace Norvetor.Common.Device.Serial
             devicePort = new SerialPort();
             InitializePort(ref devicePort);
             devicePort.PortName = port;
-            devicePort.DataReceived += new SerialDataReceiver().ProcessData;
+            devicePort.DataReceived += (dataReceiver = new SerialDataReceiver()).ProcessData;
             try
             {
                 devicePort.Open();
@@ -306,6 +308,22 @@ namespace Norvetor.Common.Device.Serial
                 AddNewWorkers(ports);
                 RemoveOldWorkers(ports);
                 findDeviceTasks.ForEach(t => StartTask(t));
+            }
+            else if (IsMono && isConnected)
+            {
+                //Mono never raises DataReceived on Unix
+                try
+                {
+                    if (devicePort.BytesToRead > 0)
+                    {
+                        dataReceiver.ProcessData(devicePort, null);
+                    }
+                }
+                catch (System.IO.IOException)
+                {
+                    //The device is gone: the closed port is reported as a disconnect on the next tick
+                    devicePort.Close();
+                }
             }
         }
 
