@@ -213,7 +213,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     using (var text = new SolidBrush(legend.ForeColor))
                     {
                         SizeF size = graphics.MeasureString(series.Name, Font);
-                        float x = Width - size.Width - 70;
+                        float x = Width - size.Width - 100;
                         graphics.DrawLine(line, x, y + size.Height / 2, x + 20, y + size.Height / 2);
                         graphics.DrawString(series.Name, Font, text, x + 24, y);
                         y += size.Height + 2;

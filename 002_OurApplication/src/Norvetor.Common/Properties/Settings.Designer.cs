@@ -105,5 +105,41 @@ namespace Norvetor.Common.Properties {
                 this["logWindowSize"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Metric")]
+        public global::Norvetor.Common.Device.DataUnits dataUnits {
+            get {
+                return ((global::Norvetor.Common.Device.DataUnits)(this["dataUnits"]));
+            }
+            set {
+                this["dataUnits"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Serial")]
+        public global::Norvetor.Common.Device.ConnectionMode connectionMode {
+            get {
+                return ((global::Norvetor.Common.Device.ConnectionMode)(this["connectionMode"]));
+            }
+            set {
+                this["connectionMode"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("AutoDetect")]
+        public string connectionPort {
+            get {
+                return ((string)(this["connectionPort"]));
+            }
+            set {
+                this["connectionPort"] = value;
+            }
+        }
     }
 }

@@ -10,6 +10,7 @@ namespace Norvetor.Common.UI {
 
         internal NorvetorLabel() {
             this.BackColor = System.Drawing.SystemColors.Control;
+            this.ForeColor = System.Drawing.SystemColors.ControlText;
         }
         #endregion
     }
