@@ -27,7 +27,7 @@ parser.add_argument("--type", default="MGBoxV2", help="DeviceType member answere
 parser.add_argument("--firmware", default="2.4")
 options = parser.parse_args()
 
-state = {"calp": 0, "calt": 0, "calh": 0, "mm": 0, "mg": 1, "gps": True}
+state = {"calp": 0, "calt": 0, "calh": 0, "mm": 0, "mg": 0, "gps": True}
 reading = {"pressure": 101325.0, "temperature": 18.0, "humidity": 55.0, "altitude": 545.4}
 
 

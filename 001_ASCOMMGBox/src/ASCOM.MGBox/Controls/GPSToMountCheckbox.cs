@@ -25,10 +25,10 @@ namespace ASCOM.MGBox
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new MethodInvoker(() => SetCheckboxState(dto.SendMeteoToMount)));
+                BeginInvoke(new MethodInvoker(() => SetCheckboxState(dto.SendGPSToMount)));
                 return;
             }
-            SetCheckboxState(dto.SendMeteoToMount);
+            SetCheckboxState(dto.SendGPSToMount);
         }
     }
 }
