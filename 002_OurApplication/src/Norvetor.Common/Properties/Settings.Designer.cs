@@ -141,5 +141,17 @@ namespace Norvetor.Common.Properties {
                 this["connectionPort"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8765/")]
+        public string updateServerAddress {
+            get {
+                return ((string)(this["updateServerAddress"]));
+            }
+            set {
+                this["updateServerAddress"] = value;
+            }
+        }
     }
 }
