@@ -128,6 +128,11 @@ namespace Norvetor.Common.Device.Serial
 
         internal void FoundDevice(string port)
         {
+            if (IsMono && IsConnected())
+            {
+                //Windows refuses a second open of the port, Mono does not: an overlapping search found it again
+                return;
+            }
             LogDebug(LogMessages.EndingSearch);
             ConnectToDevice(port);
         }
