@@ -37,7 +37,7 @@ namespace MGBox.Tests
                     using (var setup = new SetupDialogForm(driver.traceLogger))
                     {
                         var gpsToMount = (CheckBox)setup.Controls.Find("gpsToMount", true)[0];
-                        Assert.True(gpsToMount.Checked);
+                        Assert.True(DeviceStandIn.WaitFor(() => { Application.DoEvents(); return gpsToMount.Checked; }, 3));
                         typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gpsToMount, new object[] { EventArgs.Empty });
                         Assert.True(DeviceStandIn.WaitFor(() => device.Output.Contains(":mg,0*"), 3));
                     }
