@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using Norvetor.Common.Device;
+using Norvetor.Common.LoggerUtility;
 using Norvetor.Common.Properties;
 using Norvetor.Common.UI;
 using Xunit;
@@ -50,6 +51,18 @@ namespace MGBox.Tests
                 Assert.Equal("3D", Text(form, "lblFix"));
                 Assert.Equal("GPS and GLONASS", Text(form, "lblGPSMode"));
                 Assert.Equal(2, ((ListView)form.Controls.Find("lvSatellites", true)[0]).Items.Count);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void UpdateWithNoTypeChosenLogsTheFault()
+        {
+            using (var form = Open())
+            {
+                Assert.Null(((ComboBox)form.Controls.Find("dtsUpdateType", true)[0]).SelectedValue);
+                ((Button)form.Controls.Find("btnUpdate", true)[0]).PerformClick();
+                Assert.Contains(Logger.GetInstance().GetAllLogItems(false), i => i.Category == LogCategory.Updater && i.LogText.Contains("ArgumentNullException"));
                 form.Close();
             }
         }

@@ -162,10 +162,13 @@ namespace Norvetor.Common.LoggerUtility
 		{
 			if (ModifierKeys.HasFlag(Keys.Control))
 			{
-				((HandledMouseEventArgs)e).Handled = true;
+				if (e is HandledMouseEventArgs handled)
+				{
+					handled.Handled = true;
+				}
 				float c = 0.5f;
 
-				if (((HandledMouseEventArgs)e).Delta < 0)
+				if (((MouseEventArgs)e).Delta < 0)
 				{
 					Settings.Default.logFontSize -= c;
 				}
