@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using ASCOM;
 using ASCOM.MGBox;
@@ -32,6 +34,18 @@ namespace MGBox.Tests
 
                     driver.CommandBlind("SetTemperatureOffset,15*", false);
                     Assert.True(DeviceStandIn.WaitFor(() => driver.CommandString("GetTemperatureOffset", false) == "1.5", 5));
+                    var culture = Thread.CurrentThread.CurrentCulture;
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                    try
+                    {
+                        driver.CommandBlind("SetPressureOffset,12.0*", false);
+                        driver.CommandBlind("Pulse,2.5*", false);
+                    }
+                    finally
+                    {
+                        Thread.CurrentThread.CurrentCulture = culture;
+                    }
+                    Assert.True(DeviceStandIn.WaitFor(() => device.Output.Contains(":calp,12*") && device.Output.Contains(":pulse,2.5*"), 5));
                     driver.CommandBlind(":mg,1*", true);
                     Assert.True(DeviceStandIn.WaitFor(() => driver.CommandString("GetGPSToMount", false) == "True", 5));
                     using (var setup = new SetupDialogForm(driver.traceLogger))

@@ -162,7 +162,7 @@ namespace ASCOM.MGBox
             var value = 0M;
             if (coma > 0 && star > 0)
             {
-                if (!decimal.TryParse(command.Substring(coma, star - coma), out value))
+                if (!decimal.TryParse(command.Substring(coma, star - coma), NumberStyles.Number, CultureInfo.InvariantCulture, out value))
                 {
                     return;
                 }
@@ -335,7 +335,15 @@ namespace ASCOM.MGBox
                         return;
                     }
                     connectionState = ConnectionState.TryingToConnect;
-                    SharedResources.Connect(comPort);
+                    try
+                    {
+                        SharedResources.Connect(comPort);
+                    }
+                    catch
+                    {
+                        connectionState = ConnectionState.NotConnected;
+                        throw;
+                    }
                 }
                 else
                 {
@@ -574,6 +582,10 @@ namespace ASCOM.MGBox
                 throw new ASCOM.InvalidValueException("TimeSinceLastUpdate - Invalid property name: " + propertyName);
             }
 
+            if (SharedResources.LastPXDRUpdateTime.Equals(DateTime.MinValue))
+            {
+                return -1.0;
+            }
             return DateTime.Now.Subtract(SharedResources.LastPXDRUpdateTime).TotalSeconds;
         }
         public double WindDirection
