@@ -135,6 +135,14 @@ namespace MGBox.Tests
         }
 
         [Fact]
+        public void AscomModeWithoutItsDriverFallsBackToSerialAutoDetect()
+        {
+            DataProvider.GetInstance().Init(DataUnits.Metric, ConnectionMode.Ascom, "NoSuchPort");
+            Assert.Equal(ConnectionMode.Serial, DataProvider.GetInstance().GetConnectionMode());
+            Assert.Equal("AutoDetect", DataProvider.GetInstance().GetConfiguredConnectionPortName());
+        }
+
+        [Fact]
         public void CalibrationIsDroppedWhenPCALReportsItAndRequeuedOtherwise()
         {
             CalibrationGuard.GetInstance().StartMonitoring();

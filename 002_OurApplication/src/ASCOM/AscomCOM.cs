@@ -77,7 +77,7 @@ namespace Norvetor.Common.Device.ASCOM
 		{
 			try
 			{
-				objType.InvokeMember("CommandBlind", BindingFlags.GetProperty, null, this.comObject, new object[] { command, raw }, CultureInfo.InvariantCulture);
+				objType.InvokeMember("CommandBlind", BindingFlags.InvokeMethod, null, this.comObject, new object[] { command, raw }, CultureInfo.InvariantCulture);
 			}
 			catch { }
 		}
@@ -85,7 +85,7 @@ namespace Norvetor.Common.Device.ASCOM
 		{
 			try
 			{
-				return Convert.ToString(objType.InvokeMember("CommandString", BindingFlags.GetProperty, null, this.comObject, new object[] { command, raw }, CultureInfo.InvariantCulture));
+				return Convert.ToString(objType.InvokeMember("CommandString", BindingFlags.InvokeMethod, null, this.comObject, new object[] { command, raw }, CultureInfo.InvariantCulture));
 			}
 			catch
 			{

@@ -17,7 +17,7 @@ namespace Norvetor.Common.Eventing
 		{
 			foreach (KeyValuePair<Type, List<Action<EventArgs>>> pair in this.eventSubscribers)
 			{
-				pair.Value.ForEach(delegate (Action<EventArgs> s) { s = null; });
+				pair.Value.Clear();
 			}
 		}
 
@@ -30,42 +30,51 @@ namespace Norvetor.Common.Eventing
 
 		internal void RegisterEventConsumer(Type eventsInterestedIn, Action<EventArgs> method)
 		{
-			if (eventSubscribers.ContainsKey(eventsInterestedIn))
+			lock (eventSubscribers)
 			{
-				List<Action<EventArgs>> methodList = GetSubscribers(eventsInterestedIn);
-
-				if (!methodList.Contains(method))
+				if (eventSubscribers.ContainsKey(eventsInterestedIn))
 				{
-					methodList.Add(method);
+					List<Action<EventArgs>> methodList = GetSubscribers(eventsInterestedIn);
+
+					if (!methodList.Contains(method))
+					{
+						methodList.Add(method);
+					}
 				}
-			}
-			else
-			{
-				List<Action<EventArgs>> newList = new List<Action<EventArgs>>();
-				newList.Add(method);
-				eventSubscribers.Add(eventsInterestedIn, newList);
+				else
+				{
+					List<Action<EventArgs>> newList = new List<Action<EventArgs>>();
+					newList.Add(method);
+					eventSubscribers.Add(eventsInterestedIn, newList);
+				}
 			}
 		}
 
 		internal void UnregisterEventConsumer(Type eventsInterestedIn, Action<EventArgs> method)
 		{
-			List<Action<EventArgs>> methodList = GetSubscribers(eventsInterestedIn);
-			methodList.Remove(method);
+			lock (eventSubscribers)
+			{
+				List<Action<EventArgs>> methodList = GetSubscribers(eventsInterestedIn);
+				methodList?.Remove(method);
+			}
 		}
 
 		private List<Action<EventArgs>> GetSubscribers(Type interestedIn, bool returnAsNewList = false)
 		{
 			List<Action<EventArgs>> subscribers;
 
-			if (eventSubscribers.TryGetValue(interestedIn, out subscribers))
+			lock (eventSubscribers)
 			{
-				if (returnAsNewList)
+				if (eventSubscribers.TryGetValue(interestedIn, out subscribers))
 				{
-					return new List<Action<EventArgs>>(subscribers);
-				}
-				else
-				{
-					return subscribers;
+					if (returnAsNewList)
+					{
+						return new List<Action<EventArgs>>(subscribers);
+					}
+					else
+					{
+						return subscribers;
+					}
 				}
 			}
 

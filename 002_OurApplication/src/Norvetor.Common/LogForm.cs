@@ -170,7 +170,7 @@ namespace Norvetor.Common.LoggerUtility
 
 				if (((MouseEventArgs)e).Delta < 0)
 				{
-					Settings.Default.logFontSize -= c;
+					Settings.Default.logFontSize = Math.Max(c, Settings.Default.logFontSize - c);
 				}
 				else
 				{

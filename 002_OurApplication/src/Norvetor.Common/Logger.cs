@@ -170,18 +170,24 @@ namespace Norvetor.Common.LoggerUtility
 			}
 			else
 			{
-				return logItems.FindAll(i => !i.Severity.Equals(LogSeverity.Debug));
+				lock (logLock)
+				{
+					return logItems.FindAll(i => !i.Severity.Equals(LogSeverity.Debug));
+				}
 			}
 		}
 
 		internal string GetLogEntriesAsString()
 		{
 			StringBuilder sb = new StringBuilder();
-			this.logItems.ForEach(delegate (LogItem entry)
+			lock (logLock)
 			{
-				sb.Append(entry.LogText);
-				sb.Append(Environment.NewLine);
-			});
+				this.logItems.ForEach(delegate (LogItem entry)
+				{
+					sb.Append(entry.LogText);
+					sb.Append(Environment.NewLine);
+				});
+			}
 
 			return sb.ToString();
 		}
@@ -227,7 +233,11 @@ namespace Norvetor.Common.LoggerUtility
 		{
 			StringBuilder sb = new StringBuilder();
 
-			List<LogItem> newEntries = logItems.FindAll(l => !l.WrittenToFile);
+			List<LogItem> newEntries;
+			lock (logLock)
+			{
+				newEntries = logItems.FindAll(l => !l.WrittenToFile);
+			}
 			newEntries.Reverse();
 
 			newEntries.ForEach(delegate (LogItem entry)
@@ -249,14 +259,18 @@ namespace Norvetor.Common.LoggerUtility
 
 		private void ModifyLastLogLine(string newText, LineMode mode, LogCategory category)
 		{
-			LogItem lastLogItem = this.logItems.Find(e => !e.Severity.Equals(LogSeverity.Debug) && e.Category.Equals(category));
-
-			if (lastLogItem == null)
+			LogItem lastLogItem;
+			lock (logLock)
 			{
-				return;
-			}
+				lastLogItem = this.logItems.Find(e => !e.Severity.Equals(LogSeverity.Debug) && e.Category.Equals(category));
 
-			ModifyLogLine(mode, ref lastLogItem, newText);
+				if (lastLogItem == null)
+				{
+					return;
+				}
+
+				ModifyLogLine(mode, ref lastLogItem, newText);
+			}
 			RaiseLogEvent(new LogEventArgs("LogModified", lastLogItem, 0));
 		}
 
@@ -266,7 +280,7 @@ namespace Norvetor.Common.LoggerUtility
 
 			if (LineMode.ReplaceLine.Equals(mode))
 			{
-				sb.Append(item.LogText.Remove(item.LogText.LastIndexOf('-') + 1));
+				sb.Append(item.LogText.Remove(item.LogText.IndexOf('-') + 1));
 			}
 			else
 			{
@@ -285,7 +299,7 @@ namespace Norvetor.Common.LoggerUtility
 
 		private void SaveLogToFile(object sender, System.ComponentModel.DoWorkEventArgs e)
 		{
-			while (true)
+			while (!((BackgroundWorker)sender).CancellationPending)
 			{
 				if (Enabled && !String.IsNullOrWhiteSpace(Logger.LogFilePath))
 				{

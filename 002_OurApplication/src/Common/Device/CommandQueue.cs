@@ -46,17 +46,20 @@ namespace Norvetor.Common.Device
         /// <param name="command"></param>
         internal void AddCommand(string command)
         {
-            if (commandQueue.Contains(command))
+            lock (commandQueue)
             {
-                return;
-            }
+                if (commandQueue.Contains(command))
+                {
+                    return;
+                }
 
-            LogDebug($"Enqueueing command to device {command}");
-            commandQueue.Enqueue(command);
-            CalibrationGuard.GetInstance().AddGuardedSetting(command);
-            if (!sendCommandTimer.Enabled)
-            {
-                sendCommandTimer.Start();
+                LogDebug($"Enqueueing command to device {command}");
+                commandQueue.Enqueue(command);
+                CalibrationGuard.GetInstance().AddGuardedSetting(command);
+                if (!sendCommandTimer.Enabled)
+                {
+                    sendCommandTimer.Start();
+                }
             }
         }
 
@@ -87,9 +90,12 @@ namespace Norvetor.Common.Device
                 SingletonFactory<DataProvider>.GetInstance().SendCommand(command);
             }
 
-            if (commandQueue.IsEmpty)
+            lock (commandQueue)
             {
-                sendCommandTimer.Stop();
+                if (commandQueue.IsEmpty)
+                {
+                    sendCommandTimer.Stop();
+                }
             }
         }
     }

@@ -144,6 +144,7 @@ namespace Norvetor.Common.Device
                 && !AscomUtility.AscomConnectionAllowed(EnumUtility.GetEnumFromString<DeviceType>(appName)))
             {
                 connectionMode = ConnectionMode.Serial;
+                connectionPort = "AutoDetect";
                 SetConnectionMode(connectionMode, "AutoDetect");
             }
             SetConnectionMode(connectionMode, connectionPort);

@@ -28,7 +28,7 @@ namespace Norvetor.Common.UI
                 this.DataSource = new BindingSource(dict, null);
             }
 
-            this.SelectedItem = dict.SingleOrDefault(p => DeviceType.Parse(typeof(DeviceType), p.Key).Equals(current));
+            this.SelectedItem = dict.Count == 0 ? (object)current : dict.SingleOrDefault(p => DeviceType.Parse(typeof(DeviceType), p.Key).Equals(current));
         }
     }
 }

@@ -45,7 +45,7 @@ namespace Norvetor.Common.UI
 
         private string GetNumbers()
         {
-            return new string(this.Text.Where(p => Char.IsDigit(p) || '.'.Equals(p)).ToArray());
+            return new string(this.Text.Where(p => Char.IsDigit(p) || '.'.Equals(p) || '-'.Equals(p)).ToArray());
         }
     }
 }

@@ -31,6 +31,10 @@ namespace Norvetor.Common.Threading
 				e.Cancel = true;
 				Thread.ResetAbort();
 			}
+			finally
+			{
+				workerThread = null;
+			}
 		}
 	}
 }

@@ -128,6 +128,7 @@ namespace Norvetor.Common.Update {
                 MessageBox.Show(FWUpdateFailed, Error, MessageBoxButtons.OK, MessageBoxIcon.None,
                     MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
             }
+            p.Dispose();
         }
 
         private void WaitUntilFinished() {

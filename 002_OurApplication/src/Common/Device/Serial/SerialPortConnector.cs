@@ -128,13 +128,16 @@ namespace Norvetor.Common.Device.Serial
 
         internal void FoundDevice(string port)
         {
-            if (IsMono && IsConnected())
+            lock (findDeviceTasks)
             {
-                //Windows refuses a second open of the port, Mono does not: an overlapping search found it again
-                return;
+                if (IsConnected())
+                {
+                    //An overlapping search found the device again
+                    return;
+                }
+                LogDebug(LogMessages.EndingSearch);
+                ConnectToDevice(port);
             }
-            LogDebug(LogMessages.EndingSearch);
-            ConnectToDevice(port);
         }
 
         /// <summary>
@@ -152,7 +155,7 @@ namespace Norvetor.Common.Device.Serial
         /// <returns></returns>
         internal override string GetPortName()
         {
-            if (!devicePort.IsOpen)
+            if (devicePort == null || !devicePort.IsOpen)
             {
                 return string.Empty;
             }

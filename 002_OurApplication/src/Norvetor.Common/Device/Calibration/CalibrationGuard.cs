@@ -47,6 +47,7 @@ namespace Norvetor.Common.Device.Calibration
 			{
 				guardedSettings = null;
 			}
+			SingletonFactory<Eventing.EventRegistry>.GetInstance().UnregisterEventConsumer(typeof(DataChangeEventArgs), new Action<EventArgs>(DataChanged));
 		}
 
 		public void RegisterGuard(Action<string, IDataSource> action)
@@ -64,7 +65,7 @@ namespace Norvetor.Common.Device.Calibration
 		public void RemoveOrResend(string deviceValue, string command)
 		{
 			var setValue = GetValue(command);
-			if (deviceValue.Contains(setValue))
+			if (deviceValue.Equals(setValue))
 			{
 				guardedSettings.Remove(command);
 				LogInfo("Calibration successfully applied");

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 
 namespace Norvetor.Common.Device.DeviceCommands
@@ -24,7 +25,7 @@ namespace Norvetor.Common.Device.DeviceCommands
 		internal string GetCommand(double payload)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			stringBuilder.Append(prefix).Append(Command).Append(separator).Append(payload).Append(terminator);
+			stringBuilder.Append(prefix).Append(Command).Append(separator).Append(payload.ToString(CultureInfo.InvariantCulture)).Append(terminator);
 			return stringBuilder.ToString();
 		}
 

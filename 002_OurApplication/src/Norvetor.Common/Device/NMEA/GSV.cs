@@ -20,6 +20,7 @@ namespace Norvetor.Common.Device.NMEA
         internal override void ProcessData(string data)
         {
             this.data = data.Split(Separator);
+            lastUpdate = System.DateTime.Now;
             ExtractSatellites();
         }
 

@@ -37,6 +37,7 @@ namespace Norvetor.Common.Device.ASCOM
 
         public void Dispose()
         {
+            this.collectData = false;
             if (secondTimer != null)
             {
                 this.secondTimer.Stop();
@@ -107,7 +108,7 @@ namespace Norvetor.Common.Device.ASCOM
 
         public string GetGPSModes()
         {
-            return sensorData[DataConstants.GPSModes];
+            return sensorData.TryGetValue(DataConstants.GPSModes, out string modes) ? modes : string.Empty;
         }
 
         public double GetHumidity()
@@ -226,7 +227,8 @@ namespace Norvetor.Common.Device.ASCOM
                     {
                         if (!this.collectData)
                         {
-                            this.collectData = ascomDriver.Connected = true;
+                            this.collectData = true;
+                            ascomDriver.Connected = true;
                             this.StartPolling();
                         }
                     }
@@ -254,7 +256,15 @@ namespace Norvetor.Common.Device.ASCOM
 
             Task.Factory.StartNew(() =>
             {
-                this.UpdateData();
+                try
+                {
+                    this.UpdateData();
+                }
+                catch (Exception ex)
+                {
+                    this.collectData = false;
+                    Logger.LogException(ex, LogCategory.Ascom);
+                }
             });
         }
 
@@ -398,9 +408,9 @@ namespace Norvetor.Common.Device.ASCOM
                         // events for all other devices
                         this.CreateCommonNewDataEvents();
                     }
-
-                    Thread.Sleep(1000);
                 }
+
+                Thread.Sleep(1000);
             }
         }
     }
