@@ -144,8 +144,8 @@ namespace Norvetor.Common.Device
                 && !AscomUtility.AscomConnectionAllowed(EnumUtility.GetEnumFromString<DeviceType>(appName)))
             {
                 connectionMode = ConnectionMode.Serial;
-                connectionPort = "AutoDetect";
-                SetConnectionMode(connectionMode, "AutoDetect");
+                connectionPort = SerialPortProperties.AutoDetectName;
+                SetConnectionMode(connectionMode, SerialPortProperties.AutoDetectName);
             }
             SetConnectionMode(connectionMode, connectionPort);
 
@@ -230,7 +230,7 @@ namespace Norvetor.Common.Device
         private void ConnectionChanged(EventArgs e)
         {
             var data = (ConnectionEventArgs)e;
-            if ("DeviceConnected".Equals(data.Message))
+            if (ConnectionChangeEvents.DeviceConnected.Equals(data.Message))
             {
                 Task.Factory.StartNew(
                     () =>

@@ -13,43 +13,43 @@ namespace Norvetor.Common.Device
         internal DataProviderEventArgs(PXDRDto dto)
         {
             PXDRData = dto;
-            Message = "NewPXDRDataAvailable";
+            Message = DataProviderChangeEvents.NewPXDRDataAvailable;
         }
 
         internal DataProviderEventArgs(PCALDto dto)
         {
             PCALData = dto;
-            Message = "NewPCALDataAvailable";
+            Message = DataProviderChangeEvents.NewPCALDataAvailable;
         }
 
         internal DataProviderEventArgs(GPGGADto dto)
         {
             GPGGAData = dto;
-            Message = "NewGGADataAvailable";
+            Message = DataProviderChangeEvents.NewGGADataAvailable;
         }
 
         internal DataProviderEventArgs(GPGSADto dto)
         {
             GPGSAData = dto;
-            Message = "NewGSADataAvailable";
+            Message = DataProviderChangeEvents.NewGSADataAvailable;
         }
 
         internal DataProviderEventArgs(FirmwareInformation data)
         {
             FirmwareData = data;
-            Message = "NewFirmwareDataAvailable";
+            Message = DataProviderChangeEvents.NewFirmwareDataAvailable;
         }
 
         internal DataProviderEventArgs(GPGSVDto dto)
         {
             GPGSVData = dto;
-            Message = "NewGSVDataAvailable";
+            Message = DataProviderChangeEvents.NewGSVDataAvailable;
         }
 
         internal DataProviderEventArgs(GPSModuleDataDto dto)
         {
             GPSModuleData = dto;
-            Message = "NewGPSModuleDataAvailable";
+            Message = DataProviderChangeEvents.NewGPSModuleDataAvailable;
         }
 
         /// <summary>

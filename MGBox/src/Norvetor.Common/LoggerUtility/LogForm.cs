@@ -229,7 +229,7 @@ namespace Norvetor.Common.LoggerUtility
 				return;
 			}
 
-			if ("LogNewEntry".Equals(args.Message))
+			if (LogChangeEvents.LogNewEntry.Equals(args.Message))
 			{
 				lbLog.BeginInvoke(new MethodInvoker(() =>
 				{
@@ -247,7 +247,7 @@ namespace Norvetor.Common.LoggerUtility
 					}
 				}));
 			}
-			else if ("LogModified".Equals(args.Message))
+			else if (LogChangeEvents.LogModified.Equals(args.Message))
 			{
 				lbLog.BeginInvoke(new MethodInvoker(() =>
 				{

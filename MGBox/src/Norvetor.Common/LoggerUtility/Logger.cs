@@ -225,7 +225,7 @@ namespace Norvetor.Common.LoggerUtility
 				}
 			}
 
-			RaiseLogEvent(new LogEventArgs("LogNewEntry", newItem));
+			RaiseLogEvent(new LogEventArgs(LogChangeEvents.LogNewEntry, newItem));
 			Console.WriteLine(String.Format("{0}", newItem.LogText));
 		}
 
@@ -271,7 +271,7 @@ namespace Norvetor.Common.LoggerUtility
 
 				ModifyLogLine(mode, ref lastLogItem, newText);
 			}
-			RaiseLogEvent(new LogEventArgs("LogModified", lastLogItem, 0));
+			RaiseLogEvent(new LogEventArgs(LogChangeEvents.LogModified, lastLogItem, 0));
 		}
 
 		private void ModifyLogLine(LineMode mode, ref LogItem item, string newText)

@@ -25,14 +25,14 @@ namespace Norvetor.Common.UI
         {
             UpdaterEventArgs args = (UpdaterEventArgs)e;
 
-            if ("ProgressChanged".Equals(args.Message))
+            if (UpdaterChangeEvents.Changed.Equals(args.Message))
             {
                 progressBar1.BeginInvoke(new MethodInvoker(() =>
                 {
                     progressBar1.Value = args.DownloadPercentage;
                 }));
             }
-            else if ("DownloadComplete".Equals(args.Message))
+            else if (UpdaterChangeEvents.Complete.Equals(args.Message))
             {
                 this.BeginInvoke(new MethodInvoker(() =>
                 {

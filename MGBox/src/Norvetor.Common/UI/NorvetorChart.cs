@@ -171,7 +171,7 @@ namespace Norvetor.Common.UI {
             return new Series() {
                 Name = properties.Name,
                 BorderWidth = 2,
-                ChartArea = this.ChartAreas["Sensor data"].Name,
+                ChartArea = this.ChartAreas[ChartProperties.ChartAreaName].Name,
                 ChartType = SeriesChartType.Line,
                 Legend = properties.LegendName,
                 YAxisType = properties.AxisType,
@@ -281,20 +281,20 @@ namespace Norvetor.Common.UI {
             if (this.InvokeRequired) {
                 this.BeginInvoke(new MethodInvoker(() => this.SetChartXAxisMaximumMinimum()));
             } else {
-                this.ChartAreas["Sensor data"].AxisX.Maximum = DateTime.Now.AddSeconds(ChartProperties.ChartRightBuffer)
+                this.ChartAreas[ChartProperties.ChartAreaName].AxisX.Maximum = DateTime.Now.AddSeconds(ChartProperties.ChartRightBuffer)
                 .ToOADate();
-                this.ChartAreas["Sensor data"].AxisX.Minimum = DateTime.Now.AddSeconds(-(double)this.zoomValues.GetValue(this.zoomIndex))
+                this.ChartAreas[ChartProperties.ChartAreaName].AxisX.Minimum = DateTime.Now.AddSeconds(-(double)this.zoomValues.GetValue(this.zoomIndex))
                 .ToOADate();
 
-                this.ChartAreas["Sensor data"].RecalculateAxesScale();
+                this.ChartAreas[ChartProperties.ChartAreaName].RecalculateAxesScale();
             }
         }
 
         private void SetChartZoom() {
-            this.ChartAreas["Sensor data"].AxisX.Interval = this.indexNumbers[this.zoomIndex];
+            this.ChartAreas[ChartProperties.ChartAreaName].AxisX.Interval = this.indexNumbers[this.zoomIndex];
 
             this.SetChartXAxisMaximumMinimum();
-            this.ChartAreas["Sensor data"].RecalculateAxesScale();
+            this.ChartAreas[ChartProperties.ChartAreaName].RecalculateAxesScale();
             this.Update();
 
             this.SetChartRangeLabel();
@@ -302,17 +302,17 @@ namespace Norvetor.Common.UI {
 
         private void SetupChartArea() {
             var chartArea = new ChartArea();
-            chartArea.Name = "Sensor data";
+            chartArea.Name = ChartProperties.ChartAreaName;
             chartArea.Position.X = 1;
             chartArea.Position.Y = 1;
             chartArea.Position.Width = 98;
             chartArea.Position.Height = 85;
             chartArea.BackColor = SystemColors.Control;
 
-            chartArea.AxisX.Interval = 3;
-            chartArea.AxisX.IntervalType = DateTimeIntervalType.Minutes;
-            chartArea.AxisX.Name = "Time";
-            chartArea.AxisX.LabelStyle.Format = "HH:mm";
+            chartArea.AxisX.Interval = ChartProperties.XAxisInterval;
+            chartArea.AxisX.IntervalType = ChartProperties.XAxisIntervalType;
+            chartArea.AxisX.Name = ChartProperties.ChartXAxisName;
+            chartArea.AxisX.LabelStyle.Format = ChartProperties.ChartXAxisLabelStyle;
             chartArea.AxisX.MajorGrid.LineWidth = 0;
             chartArea.AxisX.IsStartedFromZero = false;
             chartArea.AxisX.Minimum = DateTime.Now.AddSeconds(-ChartProperties.ChartRange)
@@ -320,19 +320,19 @@ namespace Norvetor.Common.UI {
             chartArea.AxisX.Maximum = DateTime.Now.AddSeconds(ChartProperties.ChartRightBuffer)
             .ToOADate();
 
-            chartArea.AxisY.Name = "Temperature";
+            chartArea.AxisY.Name = ChartProperties.ChartYAxisName;
             chartArea.AxisY.Minimum = Double.NaN;
             chartArea.AxisY.Maximum = Double.NaN;
             chartArea.AxisY.Interval = 5;
-            chartArea.AxisY.LabelStyle.Format = "{0:0}";
+            chartArea.AxisY.LabelStyle.Format = ChartProperties.ChartYAxisLabelStyle;
             chartArea.AxisY.IsStartedFromZero = false;
             chartArea.AxisY.IsMarginVisible = true;
 
-            chartArea.AxisY2.Name = "Pressure";
+            chartArea.AxisY2.Name = ChartProperties.ChartY2AxisName;
             chartArea.AxisY2.Minimum = Double.NaN;
             chartArea.AxisY2.Maximum = Double.NaN;
             chartArea.AxisY2.Interval = 3;
-            chartArea.AxisY2.LabelStyle.Format = "{0:0}";
+            chartArea.AxisY2.LabelStyle.Format = ChartProperties.ChartY2AxisLabelStyle;
             chartArea.AxisY2.MajorGrid.LineWidth = 0;
             chartArea.AxisY2.IsStartedFromZero = false;
             chartArea.AxisY2.IsMarginVisible = true;

@@ -193,7 +193,7 @@ namespace Norvetor.Common.Device.ASCOM
                 this.collectData = false;
                 ascomDriver.Connected = false;
                 this.LogInfo("Ascom-Device disconnected");
-                SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new ConnectionEventArgs("DeviceDisconnected"));
+                SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new ConnectionEventArgs(ConnectionChangeEvents.DeviceDisconnected));
             }
         }
 
@@ -251,7 +251,7 @@ namespace Norvetor.Common.Device.ASCOM
 
         private void StartPolling()
         {
-            SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new ConnectionEventArgs("DeviceConnected", AscomConnector.AscomName));
+            SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new ConnectionEventArgs(ConnectionChangeEvents.DeviceConnected, AscomConnector.AscomName));
             this.LogInfo("Ascom-Device connected");
 
             Task.Factory.StartNew(() =>
@@ -304,14 +304,14 @@ namespace Norvetor.Common.Device.ASCOM
         {
             if (PCALValid())
             {
-                SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new DataChangeEventArgs("NewPCALDataAvailable", this));
+                SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new DataChangeEventArgs(DataChangeEvents.NewPCALDataAvailable, this));
             }
 
             if (PXDRValid())
             {
                 if (refractionCount > 4)
                 {
-                    SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new DataChangeEventArgs("NewPXDRDataAvailable", this));
+                    SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new DataChangeEventArgs(DataChangeEvents.NewPXDRDataAvailable, this));
                     refractionCount = 0;
                 }
 
@@ -323,8 +323,8 @@ namespace Norvetor.Common.Device.ASCOM
         {
             this.CreateCommonNewDataEvents();
 
-            SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new DataChangeEventArgs("NewGPGGADataAvailable", this));
-            SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new DataChangeEventArgs("NewGPGSADataAvailable", this));
+            SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new DataChangeEventArgs(DataChangeEvents.NewGPGGADataAvailable, this));
+            SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new DataChangeEventArgs(DataChangeEvents.NewGPGSADataAvailable, this));
 
             try
             {

@@ -86,7 +86,7 @@ namespace Norvetor.Common.Device.Calibration
 		private void DataChanged(EventArgs e)
 		{
 			DataChangeEventArgs eventArgs = (DataChangeEventArgs)e;
-			if ("NewPCALDataAvailable".Equals(eventArgs.Message))
+			if (DataChangeEvents.NewPCALDataAvailable.Equals(eventArgs.Message))
 			{
 				VerifyCalibrationApplied(eventArgs.Source);
 			}

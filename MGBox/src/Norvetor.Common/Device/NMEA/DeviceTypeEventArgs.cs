@@ -11,7 +11,7 @@ namespace Norvetor.Common.Device.NMEA
         internal DeviceTypeEventArgs(DeviceType type)
         {
             this.Type = type;
-            Message = "NewDeviceType";
+            Message = DeviceTypeChangeEvents.NewDeviceType;
         }
 	}
 }

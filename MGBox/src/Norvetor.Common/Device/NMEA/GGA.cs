@@ -7,7 +7,7 @@ namespace Norvetor.Common.Device.NMEA
 		internal GGA()
 		{
 			data = new string[EnumUtility.GetEnumSize(default(GGAStructure))];
-			eventMessage = "NewGPGGADataAvailable";
+			eventMessage = DataChangeEvents.NewGPGGADataAvailable;
 		}
 
 		public override string GetAntennaAltitude()

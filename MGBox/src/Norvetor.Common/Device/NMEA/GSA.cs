@@ -7,7 +7,7 @@ namespace Norvetor.Common.Device.NMEA
 		internal GSA()
 		{
 			data = new string[EnumUtility.GetEnumSize(default(GSAStructure))];
-			eventMessage = "NewGPGSADataAvailable";
+			eventMessage = DataChangeEvents.NewGPGSADataAvailable;
 		}
 
 		public override string GetFixType()

@@ -12,7 +12,7 @@ namespace Norvetor.Common.Device.NMEA
         internal GSV()
         {
             data = new string[Utilities.EnumUtility.GetEnumSize(default(GSVStructure))];
-            eventMessage = "NewGPGSVDataAvailable";
+            eventMessage = DataChangeEvents.NewGPGSVDataAvailable;
             satelliteList = new List<GSVSatellite>(32);
             lockObject = new object();
         }

@@ -7,7 +7,7 @@ namespace Norvetor.Common.Device.NMEA
 		internal PCAL()
 		{
 			data = new string[EnumUtility.GetEnumSize(default(PCALStructure))];
-			eventMessage = "NewPCALDataAvailable";
+			eventMessage = DataChangeEvents.NewPCALDataAvailable;
 		}
 
 		public override double GetHumidityOffset()

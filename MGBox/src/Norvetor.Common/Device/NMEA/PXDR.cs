@@ -7,7 +7,7 @@ namespace Norvetor.Common.Device.NMEA
 		internal PXDR()
 		{
 			data = new string[EnumUtility.GetEnumSize(default(PXDRStructure))];
-			eventMessage = "NewPXDRDataAvailable";
+			eventMessage = DataChangeEvents.NewPXDRDataAvailable;
 		}
 
 		public override double GetDewpoint()

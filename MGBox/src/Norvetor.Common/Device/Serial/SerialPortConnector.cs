@@ -94,13 +94,13 @@ namespace Norvetor.Common.Device.Serial
         /// <param name="port"></param>
         internal static void InitializePort(ref SerialPort port)
         {
-            port.BaudRate = 38400;
-            port.Parity = Parity.None;
-            port.StopBits = StopBits.One;
-            port.DataBits = 8;
-            port.Handshake = Handshake.None;
-            port.DtrEnable = false;
-            port.ReadTimeout = 1500;
+            port.BaudRate = SerialPortProperties.SerialBaudRate;
+            port.Parity = SerialPortProperties.SerialParity;
+            port.StopBits = SerialPortProperties.SerialStopBits;
+            port.DataBits = SerialPortProperties.SerialDataBits;
+            port.Handshake = SerialPortProperties.SerialHandShake;
+            port.DtrEnable = SerialPortProperties.DtrEnable;
+            port.ReadTimeout = SerialPortProperties.ReadTimeout;
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace Norvetor.Common.Device.Serial
             CloseAndDisposePort(ref devicePort);
             wasConnected = false;
             isConnected = false;
-            EventRegistry.GetInstance().CreateEvent(new ConnectionEventArgs("DeviceDisconnected"));
+            EventRegistry.GetInstance().CreateEvent(new ConnectionEventArgs(ConnectionChangeEvents.DeviceDisconnected));
         }
 
         /// <summary>
@@ -253,7 +253,7 @@ namespace Norvetor.Common.Device.Serial
                 devicePort.Open();
                 wasConnected = devicePort.IsOpen;
                 EventRegistry.GetInstance().CreateEvent(
-                    new ConnectionEventArgs("DeviceConnected", devicePort.PortName));
+                    new ConnectionEventArgs(ConnectionChangeEvents.DeviceConnected, devicePort.PortName));
                 CommandQueue.GetInstance()
                     .AddCommand(CommonCommands.GetCalibrationValues.GetCommand());
                 isConnected = true;
