@@ -67,7 +67,7 @@ namespace MGBox.Tests
             Assert.Equal("45.2%", dto.HumidityString);
             Assert.Equal("9.1\u00B0C", dto.DewpointString);
             Assert.Equal("V2.4", dto.FirmwareVersion);
-            Assert.Equal(new Version(2, 4), DataProvider.GetInstance().GetFimwareInformation().Version());
+            Assert.Equal(new Version(2, 4), DataProvider.GetInstance().GetFirmwareInformation().Version());
 
             DataProvider.GetInstance().SetDataUnits(DataUnits.Imperial);
             Send("PXDR,P,101325,P,0,C,20.0,C,1,H,45.2,P,2,C,10.0,C,3,2.4");

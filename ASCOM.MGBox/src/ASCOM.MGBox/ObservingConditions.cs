@@ -156,13 +156,13 @@ namespace ASCOM.MGBox
                 SharedResources.SendCommandToDevice(command);
                 return;
             }
-            var coma = command.IndexOf(',') + 1;
-            var star = command.IndexOf('*');
+            var payloadStart = command.IndexOf(',') + 1;
+            var payloadEnd = command.IndexOf('*');
 
             var value = 0M;
-            if (coma > 0 && star > 0)
+            if (payloadStart > 0 && payloadEnd > 0)
             {
-                if (!decimal.TryParse(command.Substring(coma, star - coma), NumberStyles.Number, CultureInfo.InvariantCulture, out value))
+                if (!decimal.TryParse(command.Substring(payloadStart, payloadEnd - payloadStart), NumberStyles.Number, CultureInfo.InvariantCulture, out value))
                 {
                     return;
                 }

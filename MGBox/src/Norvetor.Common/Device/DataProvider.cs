@@ -115,7 +115,7 @@ namespace Norvetor.Common.Device
         /// Null if nothing is detected.
         /// </summary>
         /// <returns></returns>
-        internal FirmwareInformation GetFimwareInformation()
+        internal FirmwareInformation GetFirmwareInformation()
         {
             return firmwareInformation;
         }

@@ -166,15 +166,15 @@ namespace Norvetor.Common.LoggerUtility
 				{
 					handled.Handled = true;
 				}
-				float c = 0.5f;
+				float fontSizeStep = 0.5f;
 
 				if (((MouseEventArgs)e).Delta < 0)
 				{
-					Settings.Default.logFontSize = Math.Max(c, Settings.Default.logFontSize - c);
+					Settings.Default.logFontSize = Math.Max(fontSizeStep, Settings.Default.logFontSize - fontSizeStep);
 				}
 				else
 				{
-					Settings.Default.logFontSize += c;
+					Settings.Default.logFontSize += fontSizeStep;
 				}
 
 				lbLog.Font = new Font(lbLog.Font.FontFamily, Settings.Default.logFontSize);

@@ -17,7 +17,7 @@ namespace Norvetor.Common.UI {
 
         private const int MINUTES_TO_SECONDS = 60;
 
-        private int[] indexNumbers = new int[] { 3, 10, 30, 30, 30, 60, 60, 120, 120, 120, 240 };
+        private int[] xAxisIntervals = new int[] { 3, 10, 30, 30, 30, 60, 60, 120, 120, 120, 240 };
 
         private double[] zoomValues = new double[] {
             (15 * MINUTES_TO_SECONDS), (30 * MINUTES_TO_SECONDS), (60 * MINUTES_TO_SECONDS),
@@ -291,7 +291,7 @@ namespace Norvetor.Common.UI {
         }
 
         private void SetChartZoom() {
-            this.ChartAreas[ChartProperties.ChartAreaName].AxisX.Interval = this.indexNumbers[this.zoomIndex];
+            this.ChartAreas[ChartProperties.ChartAreaName].AxisX.Interval = this.xAxisIntervals[this.zoomIndex];
 
             this.SetChartXAxisMaximumMinimum();
             this.ChartAreas[ChartProperties.ChartAreaName].RecalculateAxesScale();

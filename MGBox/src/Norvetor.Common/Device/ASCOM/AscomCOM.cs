@@ -93,11 +93,11 @@ namespace Norvetor.Common.Device.ASCOM
 			}
 		}
 
-		private double GetDoubleValue(string value)
+		private double GetDoubleValue(string propertyName)
 		{
 			try
 			{
-				return Convert.ToDouble(objType.InvokeMember(value, BindingFlags.GetProperty, null, comObject, new object[] { }, CultureInfo.InvariantCulture));
+				return Convert.ToDouble(objType.InvokeMember(propertyName, BindingFlags.GetProperty, null, comObject, new object[] { }, CultureInfo.InvariantCulture));
 			}
 			catch
 			{

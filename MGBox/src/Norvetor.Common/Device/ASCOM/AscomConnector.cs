@@ -23,7 +23,7 @@ namespace Norvetor.Common.Device.ASCOM
         private Dictionary<string, string> sensorData = new Dictionary<string, string>();
         private DateTime lastUpdate;
         private System.Timers.Timer secondTimer;
-        private short refractionCount = Int16.MaxValue;
+        private short pollsSincePXDREvent = Int16.MaxValue;
 
         internal AscomConnector()
         {
@@ -309,13 +309,13 @@ namespace Norvetor.Common.Device.ASCOM
 
             if (PXDRValid())
             {
-                if (refractionCount > 4)
+                if (pollsSincePXDREvent > 4)
                 {
                     SingletonFactory<EventRegistry>.GetInstance().CreateEvent(new DataChangeEventArgs(DataChangeEvents.NewPXDRDataAvailable, this));
-                    refractionCount = 0;
+                    pollsSincePXDREvent = 0;
                 }
 
-                refractionCount++;
+                pollsSincePXDREvent++;
             }
         }
 

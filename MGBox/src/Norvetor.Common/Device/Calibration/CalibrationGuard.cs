@@ -20,10 +20,10 @@ namespace Norvetor.Common.Device.Calibration
 				if (indexOfPayload > -1)
 				{
 					// Only the command part before the payload
-					string payloadLocation = value.Substring(0, indexOfPayload);
+					string commandPart = value.Substring(0, indexOfPayload);
 
 					// Replace any previous setting of the same command
-					string previousValue = guardedSettings.Find((string e) => { return e.Contains(payloadLocation); });
+					string previousValue = guardedSettings.Find((string e) => { return e.Contains(commandPart); });
 					int previousLocation = guardedSettings.IndexOf(previousValue);
 					if (previousLocation > -1)
 					{

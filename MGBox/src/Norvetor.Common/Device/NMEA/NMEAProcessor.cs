@@ -114,21 +114,21 @@ namespace Norvetor.Common.Device.NMEA
 
 		private string GetChecksum(string sentence)
 		{
-			byte b = Convert.ToByte(sentence[sentence.IndexOf('$') + 1]);
+			byte checksum = Convert.ToByte(sentence[sentence.IndexOf('$') + 1]);
 			for (int i = sentence.IndexOf('$') + 2; i < sentence.IndexOf('*'); i++)
 			{
-				b ^= Convert.ToByte(sentence[i]);
+				checksum ^= Convert.ToByte(sentence[i]);
 			}
-			return b.ToString("X2");
+			return checksum.ToString("X2");
 		}
 
 		private bool IsTicketValid(string ticket)
 		{
-			int num = ticket.IndexOf("*") + 1;
-			int num2 = ticket.Length - 2;
-			if (num > 0 && num2 > 0 && num2 - num > 0)
+			int checksumStart = ticket.IndexOf("*") + 1;
+			int checksumEnd = ticket.Length - 2;
+			if (checksumStart > 0 && checksumEnd > 0 && checksumEnd - checksumStart > 0)
 			{
-				if (!(ticket.Substring(num, num2 - num) == GetChecksum(ticket)))
+				if (!(ticket.Substring(checksumStart, checksumEnd - checksumStart) == GetChecksum(ticket)))
 				{
 					return false;
 				}
