@@ -384,7 +384,7 @@ namespace Norvetor.Common.Device
             double pressureOffset = source.GetPressureOffset();
             data.PressureOffsetString = string.Format("{0}hPa", (pressureOffset / 10).ToString("0.0"));
             data.PressureOffset = pressureOffset;
-            if ((int)connectedDeviceType > (int)DeviceType.MBox)
+            if (connectedDeviceType > DeviceType.MBox)
             {
                 data.SendGPSToMount = source.GetSendGPSToMount();
                 data.SendMeteoToMount = source.GetSendMeteoToMount();

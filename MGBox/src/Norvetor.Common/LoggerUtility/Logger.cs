@@ -226,7 +226,7 @@ namespace Norvetor.Common.LoggerUtility
 			}
 
 			RaiseLogEvent(new LogEventArgs(LogChangeEvents.LogNewEntry, newItem));
-			Console.WriteLine(String.Format("{0}", newItem.LogText));
+			Console.WriteLine(newItem.LogText);
 		}
 
 		private string GetNewLogEntriesAsString()

@@ -14,13 +14,13 @@ namespace Norvetor.Common.UI
             Dictionary<string, string> dict = new Dictionary<string, string>();
             if (Application.ProductName.Contains("MBox"))
             {
-                this.DataSource = ((DeviceType[])Enum.GetValues(typeof(DeviceType))).Cast<DeviceType>().Where(d => d.Equals(DeviceType.MBox)).ToArray();
+                this.DataSource = Enum.GetValues(typeof(DeviceType)).Cast<DeviceType>().Where(d => d.Equals(DeviceType.MBox)).ToArray();
             }
             else
             {
-                ((DeviceType[])Enum.GetValues(typeof(DeviceType))).Cast<DeviceType>().Where(d => ((int) d) > 1).ToList().ForEach(e =>
+                Enum.GetValues(typeof(DeviceType)).Cast<DeviceType>().Where(d => d > DeviceType.MBox).ToList().ForEach(e =>
                 {
-                    dict.Add(e.ToString(), ((DeviceType)e).GetDescriptionFromEnum());
+                    dict.Add(e.ToString(), e.GetDescriptionFromEnum());
                 });
 
                 this.DisplayMember = "Value";
@@ -28,7 +28,7 @@ namespace Norvetor.Common.UI
                 this.DataSource = new BindingSource(dict, null);
             }
 
-            this.SelectedItem = dict.Count == 0 ? (object)current : dict.SingleOrDefault(p => DeviceType.Parse(typeof(DeviceType), p.Key).Equals(current));
+            this.SelectedItem = dict.Count == 0 ? (object)current : dict.SingleOrDefault(p => Enum.Parse(typeof(DeviceType), p.Key).Equals(current));
         }
     }
 }

@@ -283,7 +283,7 @@ namespace Norvetor.Common.UI {
             } else {
                 this.ChartAreas[ChartProperties.ChartAreaName].AxisX.Maximum = DateTime.Now.AddSeconds(ChartProperties.ChartRightBuffer)
                 .ToOADate();
-                this.ChartAreas[ChartProperties.ChartAreaName].AxisX.Minimum = DateTime.Now.AddSeconds(-(double)this.zoomValues.GetValue(this.zoomIndex))
+                this.ChartAreas[ChartProperties.ChartAreaName].AxisX.Minimum = DateTime.Now.AddSeconds(-this.zoomValues[this.zoomIndex])
                 .ToOADate();
 
                 this.ChartAreas[ChartProperties.ChartAreaName].RecalculateAxesScale();

@@ -27,7 +27,6 @@ namespace Norvetor.Common.Device.ASCOM
 
         internal AscomConnector()
         {
-            EnumUtility.GetEnumFromString<DeviceType>(AssemblyInfo.GetApplicationName());
             ascomDriver = new AscomCOM(AscomUtility.GetFoundDriverName());
 
             this.secondTimer = new System.Timers.Timer();

@@ -47,7 +47,7 @@ namespace Norvetor.Common.Device.Calibration
 			{
 				guardedSettings = null;
 			}
-			SingletonFactory<Eventing.EventRegistry>.GetInstance().UnregisterEventConsumer(typeof(DataChangeEventArgs), new Action<EventArgs>(DataChanged));
+			SingletonFactory<Eventing.EventRegistry>.GetInstance().UnregisterEventConsumer(typeof(DataChangeEventArgs), DataChanged);
 		}
 
 		public void RegisterGuard(Action<string, IDataSource> action)
@@ -80,7 +80,7 @@ namespace Norvetor.Common.Device.Calibration
 		public void StartMonitoring()
 		{
 			guardedSettings = new List<string>();
-			SingletonFactory<Eventing.EventRegistry>.GetInstance().RegisterEventConsumer(typeof(DataChangeEventArgs), new Action<EventArgs>(DataChanged));
+			SingletonFactory<Eventing.EventRegistry>.GetInstance().RegisterEventConsumer(typeof(DataChangeEventArgs), DataChanged);
 		}
 
 		private void DataChanged(EventArgs e)

@@ -42,7 +42,7 @@ namespace Norvetor.Common.Device.NMEA
                             satelliteList.Clear();
                         }
 
-                        var index = 4;
+                        var index = (int)GSVStructure.PRNNumber1;
 
                         for (var i = index; i < MAX_SATELLITES_PER_MESSAGE * 4 + index; i++)
                         {
