@@ -35,7 +35,7 @@ namespace Norvetor.Common.Device.Serial
             SerialPortConnector.InitializePort(ref port);
             port.PortName = PortName;
             LogDebug(string.Format(LogMessages.FindingOnPort, port.PortName));
-            TestIsNorvetorDevice(GetCalibrationData(ref port));
+            TestIsNorvetorDevice(ReadPortData(ref port));
 
         }
 
@@ -44,7 +44,7 @@ namespace Norvetor.Common.Device.Serial
         /// </summary>
         /// <param name="port"></param>
         /// <returns></returns>
-        private string GetCalibrationData(ref SerialPort port)
+        private string ReadPortData(ref SerialPort port)
         {
             try
             {
